@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class MovePlayerballToLockContainer : MonoBehaviour
+{
+    public UISprite uiLockedSprite;
+    public Camera uiCamera;
+    GameObject player;
+
+    // Use this for initialization
+    void Start()
+    {
+        player = GameObject.FindGameObjectWithTag("Player");
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (player != null)
+        {
+            Vector3 test = uiCamera.WorldToViewportPoint(uiLockedSprite.transform.position);
+            test = Camera.main.ViewportToWorldPoint(test);
+            test.z=0;
+            player.transform.position = test;
+        }
+    }
+}
