@@ -53,7 +53,7 @@ public class InGameScreenTransitionHandler : MonoBehaviour
 			Invoke("FadeOut", 1.0f);
 		}
 
-		if(GameGlobals.gameState == 3 && !fadeOutStarted && GameGlobals.gameMode == GameGlobals.GameMode.levels){
+		if(GameGlobals.gameState == 3 && !fadeOutStarted && GameGlobals.gameMode == GameGlobals.GameModes.normal){
 			Invoke("FadeOut", 1.0f);
 		}
 	}

@@ -4,7 +4,6 @@ using System.Collections;
 
 using System;
 using System.Collections.Generic; // List<> and Dictionary<,>
-using UnityEngine.UI;
 
 using GooglePlayGames;
 

@@ -32,7 +32,7 @@ public static class Levels
 
     public static void ReloadLevel()
     {
-        if (GameGlobals.gameMode == GameGlobals.GameModes.maze)
+        if (GameGlobals.gameMode == GameGlobals.GameModes.normal)
         {
             CGUtils.DebugLog("Loading same level, index=" + levelIndex);
             SceneManager.LoadScene(levelNames[levelIndex]);

@@ -10,6 +10,16 @@ public static class GameGlobals
 	public static bool isDebugEnabled = false;
 	public enum GameModes {normal, endless, survivor};
 
+	// Values of gameState: 1 while playing, 2 when a level is completed, 3 when a run ends or a level is failed
+	public static class GameState
+	{
+		public const int initialize = 1;
+		public const int Playing = 1;
+		public const int TimeFinished = 2;
+		public const int LevelCompleted = 3;
+		public const int gameOver = 3;
+	}
+
 	public static int gameState;
 	public static bool isOneTimeSetupCompleted = false;
 	static string lastLoadedLevel = string.Empty;
