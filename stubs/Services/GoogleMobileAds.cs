@@ -66,7 +66,7 @@ namespace GoogleMobileAds.Api
 	public class RewardBasedVideoAd
 	{
 		bool loaded;
-		public static RewardBasedVideoAd Instance { get; } = new RewardBasedVideoAd();
+		public static RewardBasedVideoAd Instance { get; private set; } = new RewardBasedVideoAd();
 		public event EventHandler<Reward> OnAdRewarded;
 		public event EventHandler<EventArgs> OnAdClosed;
 

@@ -35,7 +35,7 @@ namespace GooglePlayGames
 
 	public class PlayGamesPlatform : ISocialPlatform, ILocalUser
 	{
-		public static PlayGamesPlatform Instance { get; } = new PlayGamesPlatform();
+		public static PlayGamesPlatform Instance { get; private set; } = new PlayGamesPlatform();
 		readonly Dictionary<string, long> scores = new Dictionary<string, long>();
 		readonly Dictionary<string, double> progress = new Dictionary<string, double>();
 		readonly Dictionary<string, int> steps = new Dictionary<string, int>();
