@@ -14,6 +14,8 @@ public static class Program
 		string line;
 		while (!Engine.quitRequested && (line = Console.ReadLine()) != null)
 			Commands.Run(line);
+		// As Unity does when the player quits
+		PlayerPrefs.Save();
 	}
 
 	// As Unity starts a player: the scenes in build order, then scene 0.

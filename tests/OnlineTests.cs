@@ -73,6 +73,9 @@ public class OnlineTests : GameTest, IDisposable
 		Run("load Menu", "wait 0.1");
 		Assert.True(Shown("uiPanelUpdate"));
 		Assert.False(Shown("uiPanelMain"));
+		Run("click Update");
+		Assert.Contains("startActivity android.intent.action.VIEW market://details?id=com.example.SuperBounceBallMaze", Output);
+		Assert.True(Shown("uiPanelMain"));
 
 		Serve("1.4.7");
 		GameGlobals.checkedForUpdate = false;
