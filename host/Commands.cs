@@ -83,7 +83,7 @@ public static class Commands
 			action();
 	}
 
-	// What a player sees: the scene, then each active panel, label and button, indented under its parents.
+	// What a player sees: the scene, then each active panel, label, button and sprite, indented under its parents.
 	public static void Show()
 	{
 		Console.WriteLine("Scene " + SceneManager.GetActiveScene().name);
@@ -97,7 +97,7 @@ public static class Commands
 			return;
 		UILabel label = target.GetComponent<UILabel>();
 		UIButton button = target.GetComponent<UIButton>();
-		bool shown = label != null || button != null || target.GetComponent<UIPanel>() != null;
+		bool shown = label != null || button != null || target.GetComponent<UIPanel>() != null || target.GetComponent<UISprite>() != null;
 		if (shown)
 		{
 			Console.WriteLine(new string(' ', depth * 2) + target.name

@@ -1,4 +1,5 @@
-// Stand-in for Unity Ads: once initialized every placement is ready, and showing one finishes at once.
+// Stand-in for Unity Ads: once initialized every placement is ready (unless the setting ADS_NO_FILL names
+// "unity": the network has no ad to give), and showing one finishes at once.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -15,8 +16,8 @@ namespace UnityEngine.Advertisements
 		public static bool isInitialized { get; private set; }
 
 		public static void Initialize(string gameId, bool testMode) => isInitialized = true;
-		public static bool IsReady() => isInitialized;
-		public static bool IsReady(string placementId) => isInitialized;
+		public static bool IsReady() => IsReady("video");
+		public static bool IsReady(string placementId) => isInitialized && !(Environment.GetEnvironmentVariable("ADS_NO_FILL") ?? "").Contains("unity");
 		public static void Show(ShowOptions showOptions) => Show("video", showOptions);
 
 		public static void Show(string placementId, ShowOptions showOptions)

@@ -1,5 +1,6 @@
 // Stand-in for Google Mobile Ads (an ad service): a banner shows and hides; an interstitial or rewarded
-// video is loaded once LoadAd is called, and showing it raises its events at once.
+// video is loaded once LoadAd is called (no ad loads while the setting ADS_NO_FILL names "admob"), and showing it
+// raises its events at once.
 using System;
 using UnityEngine;
 
@@ -14,6 +15,8 @@ namespace GoogleMobileAds.Api
 
 	public class AdRequest
 	{
+		internal static bool Filled => !(Environment.GetEnvironmentVariable("ADS_NO_FILL") ?? "").Contains("admob");
+
 		public class Builder
 		{
 			public AdRequest Build() => new AdRequest();
@@ -50,7 +53,7 @@ namespace GoogleMobileAds.Api
 		{
 		}
 
-		public void LoadAd(AdRequest request) => loaded = true;
+		public void LoadAd(AdRequest request) => loaded = AdRequest.Filled;
 		public bool IsLoaded() => loaded;
 
 		public void Show()
@@ -70,7 +73,7 @@ namespace GoogleMobileAds.Api
 		public event EventHandler<Reward> OnAdRewarded;
 		public event EventHandler<EventArgs> OnAdClosed;
 
-		public void LoadAd(AdRequest request, string adUnitId) => loaded = true;
+		public void LoadAd(AdRequest request, string adUnitId) => loaded = AdRequest.Filled;
 		public bool IsLoaded() => loaded;
 
 		public void Show()
