@@ -1,5 +1,5 @@
 // A fresh launch of the game for each test: static state as at start, empty PlayerPrefs in a file of the
-// test's own, no server, the platform Linux, and everything the game prints kept in Output.
+// test's own, no server, the platform Linux, ads to show, and everything the game prints kept in Output.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -37,6 +37,7 @@ public abstract class GameTest : IDisposable
 		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefsFile);
 		Environment.SetEnvironmentVariable("WWW_SERVER", null);
 		Environment.SetEnvironmentVariable("UNITY_PLATFORM", null);
+		Environment.SetEnvironmentVariable("ADS_NO_FILL", null);
 		PlayerPrefs.DeleteAll();
 		Console.SetOut(output);
 		Program.Start();
