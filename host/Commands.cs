@@ -50,6 +50,7 @@ public static class Commands
 			case "load":
 				SceneManager.LoadScene(argument);
 				Engine.Step();
+				Engine.Step();
 				break;
 			case "show":
 				Show();
