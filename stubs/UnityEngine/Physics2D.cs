@@ -1,7 +1,7 @@
-// Stand-in for Unity's 2D physics, plain: dynamic bodies fall with gravity and take forces, circle and
-// axis-aligned box colliders overlap into trigger and collision messages (Enter, Stay, Exit), a dynamic
-// body is pushed out of a solid collider and loses its speed into it, and CircleCastAll finds the bodies
-// along a ray. No rotation, joints or friction. Written from what src/ calls.
+// Stand-in for Unity's 2D physics, plain: dynamic bodies fall with gravity, take forces and slow with their
+// drag, circle and axis-aligned box colliders overlap into trigger and collision messages (Enter, Stay,
+// Exit), a dynamic body is pushed out of a solid collider and loses its speed into it, and CircleCastAll
+// finds the bodies along a ray. No rotation, joints or friction. Written from what src/ calls.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,6 +16,7 @@ namespace UnityEngine
 		public float angularVelocity;
 		public float mass = 1f;
 		public float gravityScale = 1f;
+		public float drag;
 		public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
 		internal Vector2 force;
 
@@ -97,7 +98,7 @@ namespace UnityEngine
 			foreach (Rigidbody2D body in Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Rigidbody2D>()).ToList())
 			{
 				if (body.bodyType == RigidbodyType2D.Dynamic)
-					body.velocity += (gravity * body.gravityScale + body.force / body.mass) * dt;
+					body.velocity = (body.velocity + (gravity * body.gravityScale + body.force / body.mass) * dt) / (1f + body.drag * dt);
 				if (body.bodyType != RigidbodyType2D.Static)
 					body.transform.position += (Vector3)(body.velocity * dt);
 				body.force = Vector2.zero;
