@@ -13,10 +13,10 @@ public static partial class Scenes
 		return box;
 	}
 
-	// A switch set into the ground, its top level with the ground's.
+	// A switch set into the ground, its top a hair under the ground's so the ball rolls on without catching its edge.
 	static GameObject Pad(string name, float x, float width)
 	{
-		GameObject pad = Box(name, x, -4.1f, width, 0.2f);
+		GameObject pad = Box(name, x, -4.105f, width, 0.2f);
 		pad.AddComponent<SpriteRenderer>();
 		pad.AddComponent<AudioSource>();
 		return pad;

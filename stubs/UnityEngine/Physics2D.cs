@@ -117,7 +117,7 @@ namespace UnityEngine
 					if (!Overlap(a, b, out Vector2 normal, out float depth))
 						continue;
 					Vector2 relative = (bodyA != null ? bodyA.velocity : Vector2.zero) - (bodyB != null ? bodyB.velocity : Vector2.zero);
-					if (!a.isTrigger && !b.isTrigger)
+					if (!a.isTrigger && !b.isTrigger && depth > 0)
 						Resolve(bodyA, bodyB, normal, depth);
 					now[(a, b)] = relative;
 				}
@@ -158,14 +158,14 @@ namespace UnityEngine
 			float share = aDynamic && bDynamic ? 0.5f : 1f;
 			if (aDynamic)
 			{
-				a.transform.position -= (Vector3)(normal * (Math.Max(depth, 0) * share));
+				a.transform.position -= (Vector3)(normal * (depth * share));
 				float into = Vector2.Dot(a.velocity, normal);
 				if (into > 0)
 					a.velocity -= normal * into;
 			}
 			if (bDynamic)
 			{
-				b.transform.position += (Vector3)(normal * (Math.Max(depth, 0) * share));
+				b.transform.position += (Vector3)(normal * (depth * share));
 				float into = Vector2.Dot(b.velocity, -normal);
 				if (into > 0)
 					b.velocity += normal * into;
