@@ -4,6 +4,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using GoogleMobileAds.Api;
 using GooglePlayGames;
@@ -49,8 +51,24 @@ public abstract class GameTest : IDisposable
 		type.GetProperty("Instance").SetValue(null, Activator.CreateInstance(type, true));
 	}
 
+	// The GameServer on a free loopback port, the game pointed at it by WWW_SERVER.
+	protected GameServer server;
+
+	protected void Serve(string newestVersion = "1.4.7", string updateUrl = "https://example.com/update")
+	{
+		server?.Stop();
+		var probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		server = new GameServer(port, "DE", newestVersion, updateUrl);
+		server.Start();
+		Environment.SetEnvironmentVariable("WWW_SERVER", "http://127.0.0.1:" + port);
+	}
+
 	public void Dispose()
 	{
+		server?.Stop();
 		Console.SetOut(console);
 		File.Delete(prefsFile);
 	}

@@ -1,45 +1,22 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
 using UnityEngine;
 using UnityEngine.Analytics;
 using Xunit;
 
 // Each test runs with the GameServer on a free loopback port, the game pointed at it by WWW_SERVER.
-public class OnlineTests : GameTest, IDisposable
+public class OnlineTests : GameTest
 {
-	GameServer server;
-	int port;
-
 	public OnlineTests() => Serve();
-
-	void Serve(string newestVersion = "1.4.7", string updateUrl = "https://example.com/update")
-	{
-		server?.Stop();
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		server = new GameServer(port, "DE", newestVersion, updateUrl);
-		server.Start();
-		Environment.SetEnvironmentVariable("WWW_SERVER", "http://127.0.0.1:" + port);
-	}
-
-	public new void Dispose()
-	{
-		server.Stop();
-		base.Dispose();
-	}
 
 	// Another player's score, posted as the game posts one.
 	void Post(string game, string name, string country, int points)
 	{
 		var form = new Dictionary<string, string> { ["gameName"] = "SuperBounceBallMaze_" + game, ["points"] = points.ToString(), ["playerName"] = name, ["playerUniqueID"] = name, ["countryNameISO"] = country };
 		using HttpClient client = new HttpClient();
-		client.PostAsync("http://127.0.0.1:" + port + "/API_General.asmx/SetRankDataFIXED", new FormUrlEncodedContent(form)).Result.Dispose();
+		client.PostAsync(Environment.GetEnvironmentVariable("WWW_SERVER") + "/API_General.asmx/SetRankDataFIXED", new FormUrlEncodedContent(form)).Result.Dispose();
 	}
 
 	string Sent(string method) => server.Received.LastOrDefault(line => line.StartsWith(method + " ")) ?? string.Empty;

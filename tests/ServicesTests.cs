@@ -1,6 +1,4 @@
 using System;
-using System.Net;
-using System.Net.Sockets;
 using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -68,13 +66,7 @@ public class ServicesTests : GameTest
 	[Fact]
 	public void StoreSellsNoAdsUnpaidUntilATestPurchase()
 	{
-		var probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		var server = new GameServer(port, "SE", "1.4.7", "https://example.com/update");
-		server.Start();
-		Environment.SetEnvironmentVariable("WWW_SERVER", "http://127.0.0.1:" + port);
+		Serve();
 		Run("load Menu", "wait 1", "click uiButtonStore");
 		Assert.Equal("only $1.99", Text("uiLabelPrice"));
 		Run("click uiButtonBuy", "click uiButtonBuy", "wait 0.5", "click uiButtonRestore");
