@@ -97,6 +97,7 @@ public class MechanicsTests : GameTest
 	[Fact]
 	public void SurvivorRunCountsTimeUntilASpikeHitsAndKeepsTheBest()
 	{
+		UnityEngine.Random.InitState(1);
 		Run("load Menu", "wait 1", "click GameModes", "click Survivor", "wait 3");
 		Assert.True(float.Parse(Text("uiLabelDistanceTime")) > 2);
 		Run("wait 28");

@@ -1,5 +1,6 @@
 // Stand-in for Unity's maths types: Vector2, Vector3, Quaternion (an angle about z), Color, Mathf,
-// Random (a fixed seed, so that a run repeats) and AnimationCurve (linear). Written from what src/ calls.
+// Random (seeded afresh at each launch; InitState fixes a sequence) and AnimationCurve (linear).
+// Written from what src/ calls.
 using System;
 
 namespace UnityEngine
@@ -121,9 +122,12 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static System.Random generator = new System.Random(1);
+		static System.Random generator = new System.Random();
 
-		internal static void Reset() => generator = new System.Random(1);
+		// As on each launch of a Unity player, seeded afresh
+		internal static void Reset() => generator = new System.Random();
+
+		public static void InitState(int seed) => generator = new System.Random(seed);
 
 		public static int Range(int min, int max) => max <= min ? min : generator.Next(min, max);
 		public static float Range(float min, float max) => min + (float)generator.NextDouble() * (max - min);
