@@ -44,11 +44,19 @@ public static class Commands
 				if (label != null)
 					label.text = parts.Length > 2 ? parts[2] : string.Empty;
 				break;
+			case "gamepad":
+				Input.joystickNames = Input.joystickNames.Append(line.Substring(parts[0].Length).Trim()).ToArray();
+				break;
 			case "focus":
 				Engine.SendFocus(argument == "on");
 				break;
 			case "load":
-				SceneManager.LoadScene(argument);
+				// A level opens as the level select opens it, so that its index follows
+				int index = Array.IndexOf(Levels.levelNames, argument);
+				if (index >= 0)
+					Levels.LoadLevel(index);
+				else
+					SceneManager.LoadScene(argument);
 				Engine.Step();
 				Engine.Step();
 				break;
@@ -82,9 +90,11 @@ public static class Commands
 		}
 		foreach (Action action in button.onClick.ToArray())
 			action();
+		// As in Unity, the click is handled inside a frame
+		Engine.Step();
 	}
 
-	// What a player sees: the scene, then each active panel, label, button and sprite, indented under its parents.
+	// What a player sees: the scene, then each active panel, widget, button and drawn sprite, indented under its parents.
 	public static void Show()
 	{
 		Console.WriteLine("Scene " + SceneManager.GetActiveScene().name);
@@ -98,10 +108,12 @@ public static class Commands
 			return;
 		UILabel label = target.GetComponent<UILabel>();
 		UIButton button = target.GetComponent<UIButton>();
-		bool shown = label != null || button != null || target.GetComponent<UIPanel>() != null || target.GetComponent<UISprite>() != null;
+		Sprite sprite = target.GetComponent<SpriteRenderer>()?.sprite;
+		bool shown = button != null || sprite != null || target.GetComponent<UIPanel>() != null || target.GetComponent<UIWidget>() != null;
 		if (shown)
 		{
 			Console.WriteLine(new string(' ', depth * 2) + target.name
+				+ (sprite != null ? " (" + sprite.name + ")" : string.Empty)
 				+ (label != null ? ": \"" + label.text + "\"" : string.Empty)
 				+ (button != null ? (button.isEnabled ? " [button]" : " [button, disabled]") : string.Empty));
 		}

@@ -47,7 +47,6 @@ public class LevelTests : GameTest
 	[Fact]
 	public void TheFlagOfTheLastLevelLeadsToTheCompletedScene()
 	{
-		Levels.levelIndex = Levels.levelNames.Length - 1;
 		Run("load " + Levels.levelNames.Last(), "wait 2", "hold Horizontal 1", "wait 5");
 		Assert.Equal("Completed", Scene);
 	}

@@ -86,8 +86,8 @@ public class MenuTests : GameTest
 		Assert.False(Shown("lockedContainer"));
 		Assert.Equal(5, PlayerPrefs.GetInt("playerSkinID"));
 
-		Run("load Tutorial_RollRight", "wait 0.1");
-		Assert.Equal("skin5", GameObject.Find("PlayerBall").GetComponent<SpriteRenderer>().sprite.name);
+		Run("load Tutorial_RollRight", "wait 0.1", "show");
+		Assert.Contains("PlayerBall (skin5)", Output);
 	}
 
 	[Fact]
@@ -95,7 +95,8 @@ public class MenuTests : GameTest
 	{
 		PlayerPrefs.SetInt("Tutorial_RollRight_unlocked", 1);
 		PlayerPrefs.SetInt("Tutorial_RollRight_star", 1);
-		Run("load Menu", "wait 0.1", "click Start", "wait 0.1");
+		Run("load Menu", "wait 0.1", "click Start", "show");
+		Assert.Single(Output.Split('\n'), line => line.Trim() == "Star");
 
 		Assert.Equal("2", Find<LevelPickerHandler>("Level2").GetComponentInChildren<UILabel>().text);
 		Assert.True(Find<UIButton>("Level2").isEnabled);
@@ -118,7 +119,7 @@ public class MenuTests : GameTest
 	{
 		Screen.width = 720;
 		Screen.height = 1280;
-		Input.joystickNames = new[] { "Xbox Wireless Controller" };
+		Run("gamepad Xbox Wireless Controller");
 		Run("load Menu", "wait 0.1");
 		GameObject ball = GameObject.Find("PlayerBall");
 		Assert.Equal(1.5f, ball.transform.localScale.x);

@@ -125,7 +125,7 @@ public class OnlineTests : GameTest
 	[Fact]
 	public void ANameAndCountryChangedInTheHallOfFameGoWithTheNextScore()
 	{
-		Run("load Survivor_Spikes", "hold Horizontal -1", "wait 3", "click HallOfFame", "wait 0.1", "click ChangeName", "wait 0.1");
+		Run("load Survivor_Spikes", "hold Horizontal -1", "wait 3", "click HallOfFame", "wait 0.1", "click ChangeName");
 		Assert.Equal("de", Text("uiContryLabel"));
 		Run("type pilotName Zed", "click NextFlag", "click Save");
 		Assert.Equal("Zed", PlayerPrefs.GetString("PlayerName"));
