@@ -18,6 +18,11 @@ public class MechanicsTests : GameTest
 	{
 		Roll("Pistons", "1.5");
 		Assert.True(Y("DoorAhead") > -0.5f && Y("DoorBehind") < -1.5f && Completed);
+		GameObject noDoors = Scenes.Obj("TriggerWithNoDoors");
+		noDoors.AddComponent<SpriteRenderer>();
+		noDoors.AddComponent<TriggerHandler>().doorMovers = new DoorMover[0];
+		Run("wait 0.1");
+		Assert.Equal(Color.red, Find<SpriteRenderer>("TriggerWithNoDoors").color);
 
 		Roll("Tutorial_WeightTrigger", "0.8");
 		Assert.True(Y("Door") > -2f);

@@ -149,6 +149,14 @@ public class OnlineTests : GameTest
 		Assert.Contains("startActivity android.intent.action.VIEW market://details?id=com.example.SuperBounceBallMaze", Output);
 		Assert.Equal("Menu", Scene);
 		Assert.Equal(1, PlayerPrefs.GetInt("reviewProvided"));
+
+		// A Windows Store build shows the rate panel too, and rating there starts nothing of Android's.
+		Environment.SetEnvironmentVariable("UNITY_PLATFORM", "WSAPlayerX64");
+		PlayerPrefs.SetInt("reviewProvided", 0);
+		int before = Output.Length;
+		Run("load Completed", "click Yes", "wait 0.1", "click Rate", "wait 0.1");
+		Assert.DoesNotContain("startActivity", Output.Substring(before));
+		Assert.Equal("Menu", Scene);
 	}
 
 	[Fact]

@@ -51,7 +51,10 @@ public class ServicesTests : GameTest
 	public void OnAndroidLevelsReportToGooglePlayAndItsScreensOpen()
 	{
 		Environment.SetEnvironmentVariable("UNITY_PLATFORM", "Android");
-		Run("wait 5", "click Start", "click Level1", "wait 3", "hold Horizontal 1", "wait 1.5", "hold Horizontal 0");
+		// Before the player has signed in, a failed level reports no achievement steps and goes on.
+		Run("load Tutorial_RollRight", "wait 1", "hold Horizontal -1", "wait 1", "hold Horizontal 0");
+		Assert.DoesNotContain("Exception", Output);
+		Run("load Intro", "wait 5", "click Start", "click Level1", "wait 3", "hold Horizontal 1", "wait 1.5", "hold Horizontal 0");
 		Assert.Equal("RANK: 1", Text("uiLabelRankTimeAttack"));
 		int Hero() => PlayGamesPlatform.Instance.GetAchievement(GPGSIds.achievement_hero).CurrentSteps;
 		Assert.Equal(2, Hero());

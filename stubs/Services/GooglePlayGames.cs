@@ -1,5 +1,6 @@
 // Stand-in for Google Play Games (sign-in service): one local player signs in at once; scores, achievement
-// progress and steps are kept in memory and every report answers true; the screens print what they hold.
+// progress and steps are kept in memory and every report answers true; an achievement is known only once the
+// player has signed in; the screens print what they hold.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -69,11 +70,12 @@ namespace GooglePlayGames
 
 		public void IncrementAchievement(string achievementID, int stepsToIncrement, Action<bool> callback)
 		{
-			steps[achievementID] = GetAchievement(achievementID).CurrentSteps + stepsToIncrement;
+			steps[achievementID] = steps.GetValueOrDefault(achievementID) + stepsToIncrement;
 			callback(true);
 		}
 
-		public Achievement GetAchievement(string achievementID) => new Achievement { CurrentSteps = steps.TryGetValue(achievementID, out int kept) ? kept : 0 };
+		// No achievement is known until the player has signed in.
+		public Achievement GetAchievement(string achievementID) => authenticated ? new Achievement { CurrentSteps = steps.GetValueOrDefault(achievementID) } : null;
 
 		// One local player: rank 1 on a board where a score of theirs is kept.
 		public void LoadScores(string leaderboardId, LeaderboardStart start, int rowCount, LeaderboardCollection collection, LeaderboardTimeSpan timeSpan, Action<LeaderboardScoreData> callback)

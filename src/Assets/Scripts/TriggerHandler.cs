@@ -15,7 +15,7 @@ public class TriggerHandler : MonoBehaviour {
 		spriteRenderer = gameObject.GetComponent<SpriteRenderer>();
         defaultColor = spriteRenderer.color;
 
-        if (doorMovers[0] != null)
+        if (doorMovers.Length > 0 && doorMovers[0] != null)
         {
             isDoorClosed = doorMovers[0].isClosed;
         }

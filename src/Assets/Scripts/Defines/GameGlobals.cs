@@ -445,7 +445,11 @@ public static void ReportProgressToGoogle()
 
 
 	float levelCompletedProgress = (completedLevelCounter/((Levels.levelNames.Length) * 1f)) * 100f;
-	float diff = levelCompletedProgress - PlayGamesPlatform.Instance.GetAchievement(GPGSIds.achievement_hero).CurrentSteps;
+	GooglePlayGames.BasicApi.Achievement achievementHero = PlayGamesPlatform.Instance.GetAchievement(GPGSIds.achievement_hero);
+	if (achievementHero == null)
+		return;
+
+	float diff = levelCompletedProgress - achievementHero.CurrentSteps;
 
 	CGUtils.DebugLog("Diff on progress reporting: " + diff);
 

@@ -38,15 +38,18 @@ public class GameCompletedSurveyHandler : MonoBehaviour
 	{
 		PlayerPrefs.SetInt("reviewProvided", 1);
 		OSCommunication.FireRequestReview();
-		AndroidJavaClass clsUri = new AndroidJavaClass("android.net.Uri");
-		AndroidJavaObject objIntent = clsUri.CallStatic<AndroidJavaObject>("parse", "market://details?id=com.example.SuperBounceBallMaze");
+		if (Application.platform == RuntimePlatform.Android)
+		{
+			AndroidJavaClass clsUri = new AndroidJavaClass("android.net.Uri");
+			AndroidJavaObject objIntent = clsUri.CallStatic<AndroidJavaObject>("parse", "market://details?id=com.example.SuperBounceBallMaze");
 
-		AndroidJavaClass intentObj = new AndroidJavaClass("android.content.Intent");
-		var intent    = new AndroidJavaObject("android.content.Intent", intentObj.GetStatic<string>("ACTION_VIEW"), objIntent);
+			AndroidJavaClass intentObj = new AndroidJavaClass("android.content.Intent");
+			var intent    = new AndroidJavaObject("android.content.Intent", intentObj.GetStatic<string>("ACTION_VIEW"), objIntent);
 
-		AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
-		currentActivity.Call("startActivity", intent);
+			AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+			AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
+			currentActivity.Call("startActivity", intent);
+		}
 		SceneManager.LoadScene (1);
 	}
 
@@ -58,7 +61,7 @@ public class GameCompletedSurveyHandler : MonoBehaviour
 
 	public void OnNewsletterClicked()
 	{
-		Application.OpenURL( " https://newsletter.example/signup" );
+		Application.OpenURL( "https://newsletter.example/signup" );
 
 	}
 
