@@ -49,11 +49,11 @@ public class InGameScreenTransitionHandler : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
-		if(GameGlobals.gameState == 2 && !fadeOutStarted){
+		if(GameGlobals.gameState == 2 && !fadeOutStarted && !IsInvoking("FadeOut")){
 			Invoke("FadeOut", 1.0f);
 		}
 
-		if(GameGlobals.gameState == 3 && !fadeOutStarted && GameGlobals.gameMode == GameGlobals.GameModes.normal){
+		if(GameGlobals.gameState == 3 && !fadeOutStarted && !IsInvoking("FadeOut") && GameGlobals.gameMode == GameGlobals.GameModes.normal){
 			Invoke("FadeOut", 1.0f);
 		}
 	}

@@ -96,7 +96,7 @@ public class MainMenu : MonoBehaviour {
 
         if(!Social.localUser.authenticated){
             GooglePlayGames.PlayGamesPlatform.Activate();
-            Social.localUser.Authenticate ((bool Success) => { uiButtonAchievements.gameObject.SetActive(true); uiButtonScoreBoard.gameObject.SetActive(true); });
+            Social.localUser.Authenticate ((bool Success) => { uiButtonAchievements.gameObject.SetActive(Success); uiButtonScoreBoard.gameObject.SetActive(Success); });
         }else{
 		    uiButtonAchievements.gameObject.SetActive(true);
 		    uiButtonScoreBoard.gameObject.SetActive(true);
@@ -263,7 +263,7 @@ public class MainMenu : MonoBehaviour {
 
 	public void OnOpenReviewPanel(){
 		HideAllPanels();
-		if(Application.platform != RuntimePlatform.WSAPlayerARM || Application.platform != RuntimePlatform.WSAPlayerX86){
+		if(Application.platform != RuntimePlatform.WSAPlayerARM && Application.platform != RuntimePlatform.WSAPlayerX86){
 			uiPanelReviewPanel.gameObject.SetActive(true);
 		}else{
 			OnReview();

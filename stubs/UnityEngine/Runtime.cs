@@ -202,7 +202,7 @@ namespace UnityEngine
 	}
 
 	// The request is made at once, so a coroutine that yields it goes on the next frame with text or error.
-	public class WWW
+	public class WWW : IDisposable
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
 		public string text { get; } = string.Empty;
@@ -229,6 +229,11 @@ namespace UnityEngine
 			{
 				error = e.Message;
 			}
+		}
+
+		// The answer is read whole when the request is made, so nothing is left open to release.
+		public void Dispose()
+		{
 		}
 	}
 

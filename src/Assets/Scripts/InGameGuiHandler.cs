@@ -654,13 +654,13 @@ public class InGameGuiHandler : MonoBehaviour
 
     public void OnCheatClicked()
     {
-        isCheatButtonPressed = true;
-
         Time.timeScale = 1.0f;
         if (Time.timeSinceLevelLoad < 1.0f)
         {
             return;
         }
+
+        isCheatButtonPressed = true;
 
         uiButtonCheat.gameObject.SetActive(false);
         uiLabelCheat.gameObject.SetActive(false);
@@ -886,11 +886,11 @@ public class InGameGuiHandler : MonoBehaviour
             {
                 if (result[i].Contains("rank"))
                 {
-                    currentRank = Convert.ToInt16(result[i].Split('=')[1]);
+                    currentRank = Convert.ToInt32(result[i].Split('=')[1]);
                 }
                 else if (result[i].Contains("playerCount"))
                 {
-                    playerCountInRankSystem = Convert.ToInt16(result[i].Split('=')[1]);
+                    playerCountInRankSystem = Convert.ToInt32(result[i].Split('=')[1]);
                 }
 
             }
@@ -898,7 +898,7 @@ public class InGameGuiHandler : MonoBehaviour
             CGUtils.DebugLog("currentRank:" + currentRank);
             CGUtils.DebugLog("playerCountInRankSystem:" + playerCountInRankSystem);
 
-            if (currentRank < 10000)
+            if (currentRank >= 0 && currentRank < 10000)
             {
                 if (GameGlobals.gameMode == GameGlobals.GameModes.endless ||
                     GameGlobals.gameMode == GameGlobals.GameModes.survivor)

@@ -36,7 +36,7 @@ public class SetupGame : MonoBehaviour {
         WWW wwwRequest = new WWW("http://ip-api.com/json");
         yield return wwwRequest;
 
-        if (string.IsNullOrEmpty(wwwRequest.error))
+        if (string.IsNullOrEmpty(wwwRequest.error) && wwwRequest.text.Contains("countryCode"))
         {
             CGUtils.DebugLog("Returned:" + wwwRequest.text);
             

@@ -14,7 +14,7 @@ public class TriggerWeightHandler : MonoBehaviour {
 		spriteRenderer = gameObject.GetComponent<SpriteRenderer>();
         defaultColor = spriteRenderer.color;
 
-        if (doorMovers[0] != null)
+        if (doorMovers.Length > 0 && doorMovers[0] != null)
         {
             isDoorClosedInitially = doorMovers[0].isClosed;
         }

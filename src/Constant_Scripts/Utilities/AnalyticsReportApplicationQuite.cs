@@ -61,6 +61,7 @@ public class AnalyticsReportApplicationQuite : MonoBehaviour
 		} else {
 			CGUtils.DebugLog ("WWW LogToServerCo Error:" + tmpWWW.error);
 		}
+		tmpWWW.Dispose ();
 
 	}
 }

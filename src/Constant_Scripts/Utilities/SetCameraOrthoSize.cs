@@ -24,7 +24,7 @@ public class SetCameraOrthoSize : MonoBehaviour
 
 	void ResizeCamera ()
 	{
-		camera.orthographicSize = 18 * Screen.height / Screen.width * 0.5f;
+		camera.orthographicSize = 18f * Screen.height / Screen.width * 0.5f;
 
 		camera.orthographicSize = Mathf.Clamp (camera.orthographicSize, 5, 100f);
 

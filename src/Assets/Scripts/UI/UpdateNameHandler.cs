@@ -63,7 +63,7 @@ public class UpdateNameHandler : MonoBehaviour
 	
 	public void OnNextFlag()
 	{
-		if (currentSelectedFlagIndex + 1 < listFlags.size -1)
+		if (currentSelectedFlagIndex + 1 < listFlags.size)
 		{
 			currentSelectedFlagIndex++;
 			country = listFlags[currentSelectedFlagIndex];
