@@ -59,7 +59,7 @@ public class LevelTests : GameTest
 		Assert.True(Shown("gameObjectBallPop(Clone)"));
 		Assert.False(Shown("PlayerBall"));
 		Assert.Equal(1, PlayerPrefs.GetInt("playerDeathCounter"));
-		Assert.Equal(3, GameGlobals.gameState);
+		Assert.Equal(GameGlobals.GameState.gameOver, GameGlobals.gameState);
 
 		Run("hold Horizontal 0", "wait 2.5");
 		Assert.Equal("Tutorial_RollRight", Scene);

@@ -8,7 +8,7 @@ public class MechanicsTests : GameTest
 {
 	static float X(string name) => Find<Transform>(name).position.x;
 	static float Y(string name) => Find<Transform>(name).position.y;
-	static bool Completed => GameGlobals.gameState == 2;
+	static bool Completed => GameGlobals.gameState == GameGlobals.GameState.LevelCompleted;
 
 	// Opens a level, lets a second pass, then rolls right.
 	static void Roll(string level, string seconds) => Run("hold Horizontal 0", "load " + level, "wait 1", "hold Horizontal 1", "wait " + seconds);

@@ -12,7 +12,7 @@ public class RulesTests : GameTest
 		GameGlobals.totalTime = 30f;
 		GameGlobals.isStarCollectedOnLevel = true;
 		GameGlobals.LevelCompleted();
-		Assert.Equal(2, GameGlobals.gameState);
+		Assert.Equal(GameGlobals.GameState.LevelCompleted, GameGlobals.gameState);
 		Assert.Equal(900, PlayerPrefs.GetInt("Tutorial_RollRight_timeAttackBestScore"));
 		Assert.Equal(30f, PlayerPrefs.GetFloat("Tutorial_RollRight_timeAttackBestTime"));
 		Assert.True(GameGlobals.isTimeAttackRecord);

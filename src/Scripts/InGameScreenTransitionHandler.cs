@@ -49,11 +49,11 @@ public class InGameScreenTransitionHandler : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
-		if(GameGlobals.gameState == 2 && !fadeOutStarted && !IsInvoking("FadeOut")){
+		if(GameGlobals.gameState == GameGlobals.GameState.LevelCompleted && !fadeOutStarted && !IsInvoking("FadeOut")){
 			Invoke("FadeOut", 1.0f);
 		}
 
-		if(GameGlobals.gameState == 3 && !fadeOutStarted && !IsInvoking("FadeOut") && GameGlobals.gameMode == GameGlobals.GameModes.normal){
+		if(GameGlobals.gameState == GameGlobals.GameState.gameOver && !fadeOutStarted && !IsInvoking("FadeOut") && GameGlobals.gameMode == GameGlobals.GameModes.normal){
 			Invoke("FadeOut", 1.0f);
 		}
 	}
@@ -65,7 +65,7 @@ public class InGameScreenTransitionHandler : MonoBehaviour
 
 	public void FadeCompleted(){
 		if(fadeOutStarted){
-			if(GameGlobals.gameState == 2){
+			if(GameGlobals.gameState == GameGlobals.GameState.LevelCompleted){
 				GameGlobals.LoadNextLevel();
 			}else{
 				GameGlobals.LoadSameLevel();

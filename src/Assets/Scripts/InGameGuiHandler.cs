@@ -333,7 +333,7 @@ public class InGameGuiHandler : MonoBehaviour
                 GameGlobals.endTime = GameGlobals.startingTime + 25f;
                 Invoke("HideLevelTip", 2.0f);
             }
-            else if (isTimerStarted && GameGlobals.gameState != GameGlobals.GameState.LevelCompleted)
+            else if (isTimerStarted && GameGlobals.gameState != GameGlobals.GameState.gameOver)
             {
                 float timeLeft = GameGlobals.endTime - Time.time;
 
@@ -362,7 +362,7 @@ public class InGameGuiHandler : MonoBehaviour
                 }
             }
 
-            if (GameGlobals.gameState == GameGlobals.GameState.LevelCompleted)
+            if (GameGlobals.gameState == GameGlobals.GameState.gameOver)
             {
                 
                 if (!uiNavigationRestartLevelEndless.enabled &&
@@ -427,7 +427,7 @@ public class InGameGuiHandler : MonoBehaviour
                 GameGlobals.totalTime = Time.time - GameGlobals.startingTime;
                 uiLabelDistanceTime.text = Math.Round(GameGlobals.totalTime, 2).ToString();
             }
-            else if (GameGlobals.gameState == GameGlobals.GameState.LevelCompleted)
+            else if (GameGlobals.gameState == GameGlobals.GameState.gameOver)
             {
                 string bestSurvivorScoreKey = SceneManager.GetActiveScene().name + "_surviorBestScore";
                 int survivorScore = Mathf.RoundToInt(GameGlobals.totalTime * 100.0f);
@@ -499,7 +499,7 @@ public class InGameGuiHandler : MonoBehaviour
                 GameGlobals.totalTime = Time.time - GameGlobals.startingTime;
                 uiLabelDistanceTime.text = Math.Round(GameGlobals.totalTime, 2).ToString();
             }
-            else if (GameGlobals.gameState == GameGlobals.GameState.TimeFinished)
+            else if (GameGlobals.gameState == GameGlobals.GameState.LevelCompleted)
             {
                 int timeAttackScore = Mathf.RoundToInt(1200f - (GameGlobals.totalTime * 10));
                 CGUtils.DebugLog("Time attack score: " + timeAttackScore);
@@ -556,7 +556,7 @@ public class InGameGuiHandler : MonoBehaviour
                 }
             }
 
-            if (GameGlobals.gameState == GameGlobals.GameState.LevelCompleted)
+            if (GameGlobals.gameState == GameGlobals.GameState.gameOver)
             {
                 if (uiButtonCheat.gameObject.activeInHierarchy)
                 {

@@ -18,7 +18,7 @@ public class PlayerCheckDeathHit : MonoBehaviour {
 
 	void OnCollisionEnter2D (Collision2D collision2D)
 	{
-		if (collision2D.gameObject.tag == "Death" && !isDead && GameGlobals.gameState != 2)
+		if (collision2D.gameObject.tag == "Death" && !isDead && GameGlobals.gameState != GameGlobals.GameState.LevelCompleted)
 		{
 			Instantiate (gameObjectBallPop, transform.position, Quaternion.Euler(new Vector3 (0, 0, Random.Range(0, 360))));
 			Invoke ("DestroyThis", 0.1f);
@@ -34,7 +34,7 @@ public class PlayerCheckDeathHit : MonoBehaviour {
 
 	void OnTriggerEnter2D (Collider2D collider2D)
 	{
-		if (collider2D.gameObject.tag == "Death" && !isDead && GameGlobals.gameState != 2)
+		if (collider2D.gameObject.tag == "Death" && !isDead && GameGlobals.gameState != GameGlobals.GameState.LevelCompleted)
 		{
 			Instantiate (gameObjectBallPop, transform.position, Quaternion.Euler(new Vector3 (0, 0, Random.Range(0, 360))));
 			Invoke ("DestroyThis", 0.1f);

@@ -24,7 +24,7 @@ public class PlayerCheckFlagHit : MonoBehaviour {
 	{
 		if (other.gameObject .tag == "Flag")
 		{
-			if (GameGlobals.gameState == 1)
+			if (GameGlobals.gameState == GameGlobals.GameState.Playing)
 			{
 				other.enabled = false;
 

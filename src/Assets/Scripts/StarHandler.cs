@@ -17,7 +17,7 @@ public class StarHandler : MonoBehaviour {
 
 	void Update ()
 	{
-		if (GameGlobals.gameState == 2)
+		if (GameGlobals.gameState == GameGlobals.GameState.LevelCompleted)
 		{
 			tweenScale.Play(true);
 			Invoke ("DestroyStar", 0.5f);

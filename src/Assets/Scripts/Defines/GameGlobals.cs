@@ -15,8 +15,7 @@ public static class GameGlobals
 	{
 		public const int initialize = 1;
 		public const int Playing = 1;
-		public const int TimeFinished = 2;
-		public const int LevelCompleted = 3;
+		public const int LevelCompleted = 2;
 		public const int gameOver = 3;
 	}
 
@@ -89,7 +88,7 @@ public static void Setup()
 
 	Application.targetFrameRate = 60;
 
-	GameGlobals.gameState = 1;
+	GameGlobals.gameState = GameState.Playing;
 
 	// Setup one time unique id
 	if (PlayerPrefs.GetString("playerUniqueID").Length < 2)
@@ -150,7 +149,7 @@ public static void Setup()
 
 public static void LevelLoaded()
 {
-	gameState = 1;
+	gameState = GameState.Playing;
 	isStarCollectedOnLevel = false;
 	Physics2D.gravity = new Vector2(0, -4);
 
@@ -201,7 +200,7 @@ public static void LevelCompleted()
 {
 	CGUtils.DebugLog("LevelCompleted start!");
 
-	gameState = 2;
+	gameState = GameState.LevelCompleted;
 
 
 	PlayerPrefs.SetInt(Levels.GetLoadedLevelName() + "_unlocked", 1);
@@ -260,7 +259,7 @@ public static void TimeExtended()
 
 public static void LevelFailed()
 {
-	gameState = 3;
+	gameState = GameState.gameOver;
 
 	OSCommunication.FireShowAds();
 
