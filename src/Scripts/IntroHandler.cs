@@ -13,7 +13,7 @@ public class IntroHandler : MonoBehaviour {
 	void Awake () {
 
 		if(Application.platform == RuntimePlatform.XboxOne){
-			UICamera uiCamera = gameObject.GetComponentInChildren<UICamera>() as UICamera;
+			UICamera uiCamera = gameObject.GetComponentInChildren<UICamera>();
 			uiCamera.useMouse = false;
 			Cursor.lockState = CursorLockMode.Locked;
 			Cursor.visible = false;

@@ -23,7 +23,7 @@ public class LevelPickerHandler : MonoBehaviour {
             return;
         }
 
-        uiLabelLevelNumber = gameObject.GetComponentInChildren<UILabel>() as UILabel;
+        uiLabelLevelNumber = gameObject.GetComponentInChildren<UILabel>();
         uiLabelLevelNumber.text = (levelIndex + 1).ToString();
 
         uiButton = GetComponent<UIButton>();

@@ -67,7 +67,7 @@ public class MainMenu : MonoBehaviour {
 	// Use this for initialization
 	void Awake () {
 		if(SystemInfo.deviceType == DeviceType.Handheld){
-			UICamera uiCamera = gameObject.GetComponentInChildren<UICamera>() as UICamera;
+			UICamera uiCamera = gameObject.GetComponentInChildren<UICamera>();
 			uiCamera.useMouse = false;
 			Cursor.lockState = CursorLockMode.Locked;
 			Cursor.visible = false;

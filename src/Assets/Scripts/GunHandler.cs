@@ -25,7 +25,7 @@ public class GunHandler : MonoBehaviour
 
 	void Fire()
 	{
-        GameObject newCannonBall = (GameObject)Instantiate(cannonBall, spawnPoint.transform.position,
+        GameObject newCannonBall = Instantiate(cannonBall, spawnPoint.transform.position,
                                               Quaternion.identity);
 
 		newCannonBall.GetComponent<Rigidbody2D>().AddForce(fireDirection * force);

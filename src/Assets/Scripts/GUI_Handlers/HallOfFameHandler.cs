@@ -151,7 +151,7 @@ public class HallOfFameHandler : MonoBehaviour
 
 				if (!isLocalListToBeSkipped)
 				{
-					GameObject highScoreItemGo = NGUITools.AddChild(uiHighScoreGrid.gameObject, highScoreItemGameObject) as GameObject;
+					GameObject highScoreItemGo = NGUITools.AddChild(uiHighScoreGrid.gameObject, highScoreItemGameObject);
 					UILabel[] uiLabelList = highScoreItemGo.GetComponentsInChildren<UILabel>();
 					counter = counter + 1;
 
