@@ -199,8 +199,7 @@ public class MainMenu : MonoBehaviour {
 	}
 
 	public void OnAudioClicked(){
-		int audioOff = PlayerPrefs.GetInt("AudioOff");
-		if(audioOff == 1) {
+		if(PlayerPrefs.GetInt("AudioOff") == 1) {
 			PlayerPrefs.SetInt("AudioOff",0);
 		}else {
 			PlayerPrefs.SetInt("AudioOff",1);

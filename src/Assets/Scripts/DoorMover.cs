@@ -24,7 +24,6 @@ public class DoorMover : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		tmpPosition = transform.position;
 		tmpPosition = Vector3.Lerp(transform.position, desiredPosition, Time.deltaTime * 2);
 		transform.position = tmpPosition;
 	}

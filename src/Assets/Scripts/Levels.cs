@@ -43,10 +43,7 @@ public static class Levels
 
     public static string GetLoadedLevelName()
     {
-        string result = string.Empty;
-
-        result = levelNames[levelIndex];
-        return result;
+        return levelNames[levelIndex];
     }
 
     public static void LoadEndlessLevel()

@@ -21,8 +21,7 @@ public class PlayerInput : MonoBehaviour {
 
 	void Update () 
 	{
-		float deviceInput = 0;
-		deviceInput = Input.GetAxisRaw ("Horizontal");
+		float deviceInput = Input.GetAxisRaw ("Horizontal");
 		if (deviceInput == 0 && Input.touchCount > 0)
 		{
 			Touch touch = Input.GetTouch (0);

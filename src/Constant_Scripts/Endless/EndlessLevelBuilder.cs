@@ -61,8 +61,7 @@ public class EndlessLevelBuilder : MonoBehaviour
 
 	int GenerateRandomIndex ()
 	{
-		int tmpIndex = Random.Range (0, levelPieces.Length);
-		return tmpIndex;
+		return Random.Range (0, levelPieces.Length);
 	}
 
 	void EnablePiecesCloseToThePlayer ()

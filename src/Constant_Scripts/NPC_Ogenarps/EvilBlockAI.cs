@@ -30,17 +30,15 @@ public class EvilBlockAI : MonoBehaviour
 
 	void FixedUpdate ()
 	{
-
-		float ForceApplied = forceApplied;
 		if (horisontalInput * rigidBody2D.velocity.x < 0f) {
 			rigidBody2D.angularVelocity = 0f;
 
-			forceVector.x = horisontalInput * ForceApplied;
+			forceVector.x = horisontalInput * forceApplied;
 
 			forceVector.x = Mathf.Clamp (forceVector.x, -50f, 50f);
 
 		} else {
-			forceVector.x = horisontalInput * ForceApplied;
+			forceVector.x = horisontalInput * forceApplied;
 			forceVector.x = Mathf.Clamp (forceVector.x, -50f, 50f);
 
 		}

@@ -22,12 +22,11 @@ public class AnalyticsReportApplicationQuite : MonoBehaviour
 	{
 		if (!hasFocus) {
 			//Analytics
-			string tmpEvent = "OnLostFocus";
 			Dictionary<string,object> tmpDict = new Dictionary<string, object> ();
 			tmpDict.Add ("LevelName", SceneManager.GetActiveScene ().name);
 			tmpDict.Add ("FailedLevelCounter", GameGlobals.failedLevelCounter);
 
-			Analytics.CustomEvent (tmpEvent, tmpDict);
+			Analytics.CustomEvent ("OnLostFocus", tmpDict);
 
 			//Logging
 			if (!Application.platform.ToString ().Contains ("Editor")) {
@@ -51,9 +50,7 @@ public class AnalyticsReportApplicationQuite : MonoBehaviour
 		tmpForm.AddField ("playerUniqueID", PlayerPrefs.GetString ("playerUniqueID"));
 		tmpForm.AddField ("countryCode", PlayerPrefs.GetString ("CountryCode"));
 
-		int tmpRandInt = Random.Range (0, 10000);
-
-		WWW tmpWWW = new WWW ("http://www.gamelogs.example/API_General.asmx/SetLogger?randValue=" + tmpRandInt, tmpForm);
+		WWW tmpWWW = new WWW ("http://www.gamelogs.example/API_General.asmx/SetLogger?randValue=" + Random.Range (0, 10000), tmpForm);
 		yield return tmpWWW;
 
 		if (string.IsNullOrEmpty (tmpWWW.error)) {

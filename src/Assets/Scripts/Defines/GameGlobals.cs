@@ -129,14 +129,11 @@ public static void Setup()
 
 	if (Application.platform != RuntimePlatform.WindowsEditor)
 	{
-		string eventName = "DeviceType";
-		Analytics.CustomEvent(eventName, new Dictionary<string, object>{{"type", SystemInfo.deviceType}});
+		Analytics.CustomEvent("DeviceType", new Dictionary<string, object>{{"type", SystemInfo.deviceType}});
 
-		eventName = "GameVersion";
-		Analytics.CustomEvent(eventName, new Dictionary<string, object>{{"version", gameVersion}});
+		Analytics.CustomEvent("GameVersion", new Dictionary<string, object>{{"version", gameVersion}});
 
-		eventName = "ABTestGroup";
-		Analytics.CustomEvent(eventName, new Dictionary<string, object>{{"group", PlayerPrefs.GetString("ABTestGroup")}});
+		Analytics.CustomEvent("ABTestGroup", new Dictionary<string, object>{{"group", PlayerPrefs.GetString("ABTestGroup")}});
 	}
 
 
@@ -183,15 +180,11 @@ public static void LevelLoaded()
 	{
 		gameMode = GameModes.normal;
 
-		string eventName = "LevelLoaded";
-		Analytics.CustomEvent(eventName, new Dictionary<string, object>{{"name", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name}});
+		Analytics.CustomEvent("LevelLoaded", new Dictionary<string, object>{{"name", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name}});
 	}
 
 
-	{
-		string eventName = "GameMode";
-		Analytics.CustomEvent(eventName, new Dictionary<string, object>{{"name", gameMode.ToString()}});
-	}
+	Analytics.CustomEvent("GameMode", new Dictionary<string, object>{{"name", gameMode.ToString()}});
 
 	CGUtils.DebugLog("LevelLoaded(), fail counter=" + failedLevelCounter);
 }

@@ -22,8 +22,7 @@ public class BounceObstacle : MonoBehaviour
 
 	void OnCollisionEnter2D(Collision2D coll)
 	{
-		Rigidbody2D rigidBody2d;
-		rigidBody2d = coll.gameObject.GetComponent<Rigidbody2D>();
+		Rigidbody2D rigidBody2d = coll.gameObject.GetComponent<Rigidbody2D>();
 		
 		if (rigidBody2d != null)
 		{

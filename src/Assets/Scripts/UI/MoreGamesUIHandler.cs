@@ -274,12 +274,11 @@ public class MoreGamesUIHandler : MonoBehaviour
     
     void ReportToAnalytics(string gameName, string platformName)
     {
-        string eventString = "OtherGameClicked";
         var parameters = new System.Collections.Generic.Dictionary<string, object>();
         parameters.Add("name", gameName);
         parameters.Add("platform", platformName);
 
-        UnityEngine.Analytics.Analytics.CustomEvent(eventString, parameters);
+        UnityEngine.Analytics.Analytics.CustomEvent("OtherGameClicked", parameters);
     }
 
 
