@@ -17,10 +17,10 @@ public class MovePlayerballToLockContainer : MonoBehaviour
     {
         if (player != null)
         {
-            Vector3 test = uiCamera.WorldToViewportPoint(uiLockedSprite.transform.position);
-            test = Camera.main.ViewportToWorldPoint(test);
-            test.z=0;
-            player.transform.position = test;
+            Vector3 lockedSpritePosition = uiCamera.WorldToViewportPoint(uiLockedSprite.transform.position);
+            lockedSpritePosition = Camera.main.ViewportToWorldPoint(lockedSpritePosition);
+            lockedSpritePosition.z=0;
+            player.transform.position = lockedSpritePosition;
         }
     }
 }

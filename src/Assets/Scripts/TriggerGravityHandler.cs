@@ -32,7 +32,7 @@ public class TriggerGravityHandler : MonoBehaviour {
     }
 	
 
-	void SwitchColor ()
+	void SwitchGravity ()
 	{
 		if (Physics2D.gravity.y > 0)
 		{
@@ -54,7 +54,7 @@ public class TriggerGravityHandler : MonoBehaviour {
 		// Break after 1 second startup
 		if (Time.time - lastTimeTriggerHit > 1)
 		{			
-    		SwitchColor ();
+    		SwitchGravity ();
             lastTimeTriggerHit = Time.time;
 		}
 	}

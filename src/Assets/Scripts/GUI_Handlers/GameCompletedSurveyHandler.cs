@@ -40,11 +40,11 @@ public class GameCompletedSurveyHandler : MonoBehaviour
 		OSCommunication.FireRequestReview();
 		if (Application.platform == RuntimePlatform.Android)
 		{
-			AndroidJavaClass clsUri = new AndroidJavaClass("android.net.Uri");
-			AndroidJavaObject objIntent = clsUri.CallStatic<AndroidJavaObject>("parse", "market://details?id=com.example.SuperBounceBallMaze");
+			AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
+			AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse", "market://details?id=com.example.SuperBounceBallMaze");
 
-			AndroidJavaClass intentObj = new AndroidJavaClass("android.content.Intent");
-			var intent    = new AndroidJavaObject("android.content.Intent", intentObj.GetStatic<string>("ACTION_VIEW"), objIntent);
+			AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
+			var intent    = new AndroidJavaObject("android.content.Intent", intentClass.GetStatic<string>("ACTION_VIEW"), uriObject);
 
 			AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 			AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
