@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The rules that the level jobs rest on.
+// The rules that playing the levels rests on.
 public class RulesTests : GameTest
 {
 	[Fact]
